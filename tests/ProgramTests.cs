@@ -38,5 +38,26 @@ namespace SendCtrlCode.Tests
       Assert.Equal(1, exitCode);
       Assert.Contains("Terminating with process error", output);
     }
+
+    [Fact]
+    public void ShutdownCodeEndsTargetWithSigterm()
+    {
+      using var sleep = Process.Start("sleep", "30");
+      var (exitCode, output) = Run(sleep.Id.ToString(), "6");
+      Assert.Equal(0, exitCode);
+      Assert.Contains("SENDING CTRL CODE", output);
+      Assert.True(sleep.WaitForExit(5000));
+      Assert.Equal(143, sleep.ExitCode);
+    }
+
+    [Fact]
+    public void CodeWithNoEventReportsFailedSignal()
+    {
+      using var sleep = Process.Start("sleep", "30");
+      var (exitCode, output) = Run(sleep.Id.ToString(), "3");
+      sleep.Kill();
+      Assert.Equal(0, exitCode);
+      Assert.Contains("signal failed!", output);
+    }
   }
 }
