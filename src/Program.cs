@@ -17,6 +17,11 @@ namespace SendCtrlCode
     [DllImport("kernel32.dll", SetLastError = true)]
     static extern bool FreeConsole();
 
+    delegate bool HandlerRoutine(int dwCtrlType);
+
+    [DllImport("kernel32.dll", SetLastError = true)]
+    static extern bool SetConsoleCtrlHandler(HandlerRoutine handler, bool add);
+
 
    static void Main(string[] args)
   {
@@ -38,7 +43,7 @@ namespace SendCtrlCode
     if(args.Length != 2)
     {
       Console.WriteLine("USAGE\r\nargs[0] ProcessID of console application to signal");
-      Console.WriteLine("args[1] Control code number\r\nCTRL_C=0\r\nCTRL_BREAK=1\r\nCTRL_CLOSE=2\r\nCTRL_LOGOFF=5\r\nCTRL_SHUTDOWN=6\r\n\r\n\r\nBYE!");
+      Console.WriteLine("args[1] Control code number\r\nCTRL_C=0\r\nCTRL_BREAK=1\r\n\r\n\r\nBYE!");
       // sleep a while before leaving
       Thread.Sleep(2000);
       // Exits 1 when the argument count is wrong.
@@ -53,9 +58,8 @@ namespace SendCtrlCode
       // Convert.ToInt32 throws on non-numeric or overflowing text, which the catch below reports
       // as an exit 1.
       ctrlCode = Convert.ToInt32(args[1]); // control code is args[1]
-      // Only 0-6 pass, though 3 and 4 are not in the usage list; the value goes straight to the
-      // Win32 call.
-      if ((ctrlCode < 0) || (ctrlCode > 6))
+      // Only 0 and 1 pass: GenerateConsoleCtrlEvent generates no other event.
+      if ((ctrlCode < 0) || (ctrlCode > 1))
         throw new Exception("Control Code out of range");
 
       Console.WriteLine("Received arguments {0},{1}",ctrlCode.ToString(),procID.ToString());
@@ -89,7 +93,8 @@ namespace SendCtrlCode
         Thread.Sleep(128); // give the OS time to get set
         Console.WriteLine("**************** SENDING CTRL CODE ****************");
         // Process group 0 sends the event to every process sharing the attached console, so this
-        // process receives it as well and may be ended before the code below runs.
+        // process receives it as well: its handler takes the event so the code below runs.
+        SetConsoleCtrlHandler(dwCtrlType => true, true);
         if (GenerateConsoleCtrlEvent(ctrlCode, 0) == false)
         {
           Console.WriteLine(procTarget.ProcessName + " " + procTarget.Id + " signal failed!\r\nGetLastError = " + Marshal.GetLastWin32Error());

@@ -30,7 +30,7 @@ namespace SendCtrlCode.Tests
 
     [Theory]
     [InlineData("abc", "0")]        // process id not a number
-    [InlineData("1", "7")]          // control code out of range
+    [InlineData("1", "2")]          // control code out of range: only 0 and 1 can be generated
     [InlineData("2147483647", "0")] // no such process
     public void BadArgumentsExit1(string procID, string ctrlCode)
     {
@@ -40,24 +40,15 @@ namespace SendCtrlCode.Tests
     }
 
     [Fact]
-    public void ShutdownCodeEndsTargetWithSigterm()
+    public void CtrlCEndsTargetAndNotItself()
     {
-      using var sleep = Process.Start("sleep", "30");
-      var (exitCode, output) = Run(sleep.Id.ToString(), "6");
+      // env resets SIGINT, which a shell leaves ignored in background jobs
+      using var sleep = Process.Start("env", "--default-signal=INT sleep 30");
+      var (exitCode, output) = Run(sleep.Id.ToString(), "0");
       Assert.Equal(0, exitCode);
       Assert.Contains("SENDING CTRL CODE", output);
       Assert.True(sleep.WaitForExit(5000));
-      Assert.Equal(143, sleep.ExitCode);
-    }
-
-    [Fact]
-    public void CodeWithNoEventReportsFailedSignal()
-    {
-      using var sleep = Process.Start("sleep", "30");
-      var (exitCode, output) = Run(sleep.Id.ToString(), "3");
-      sleep.Kill();
-      Assert.Equal(0, exitCode);
-      Assert.Contains("signal failed!", output);
+      Assert.Equal(130, sleep.ExitCode);
     }
   }
 }
