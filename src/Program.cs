@@ -30,6 +30,7 @@ namespace SendCtrlCode
     //**************************
     int procID = 0;       // Process ID of console application to signal
     int ctrlCode = 0;     // Control code type
+    int exitCode = 1;     // Exit code, 0 once the control code is sent
     Process procTarget = null;
 
     //****************
@@ -100,17 +101,20 @@ namespace SendCtrlCode
           Console.WriteLine(procTarget.ProcessName + " " + procTarget.Id + " signal failed!\r\nGetLastError = " + Marshal.GetLastWin32Error());
           Console.WriteLine("Detaching from console!");
         }
+        else
+          exitCode = 0;
         // Reached only when the attach succeeded; afterwards no console is attached, so later
         // writes have nowhere to go.
         FreeConsole(); // release this console, it was just a jump off
       }
+      else
+        Console.WriteLine(procTarget.ProcessName + " " + procTarget.Id + " attach failed!\r\nGetLastError = " + Marshal.GetLastWin32Error());
     }
     catch // we need to do nothing and return to the calling program
     {
     }
-    // Exits 0 even when attaching or signalling failed; only bad arguments or a missing process
-    // give 1.
-    Environment.Exit(0);
+    // Exits 0 only when the control code was sent; anything else gives 1.
+    Environment.Exit(exitCode);
 
   }// end main
   } // end class
