@@ -63,7 +63,7 @@ namespace SendCtrlCode
       if ((ctrlCode < 0) || (ctrlCode > 1))
         throw new Exception("Control Code out of range");
 
-      Console.WriteLine("Received arguments {0},{1}",ctrlCode.ToString(),procID.ToString());
+      Console.WriteLine("Received arguments {0},{1}",ctrlCode,procID);
 
       // get our process
       procTarget = Process.GetProcessById(procID);
